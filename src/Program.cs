@@ -36,20 +36,32 @@ namespace parseMap
             string data = File.ReadAllText(path);
 
             // Remove all text of the file leading up to the text-section data
-            data = data.Substring(data.IndexOf("*(.text)"));
+            int start = data.IndexOf("*(.text)");
+            if(start < 0) {
+                Console.Error.WriteLine("No *(.text) section in " + path);
+                Environment.ExitCode = 1;
+                return;
+            }
+            data = data.Substring(start);
             // Cuts to the section's header line, which must start with a space before ".text"; the
             // next line skips that header so only symbol lines remain.
             data = data.Substring(data.IndexOf(" .text"));
-            data = data.Substring(data.IndexOf("\r\n") + 2); // skip the line
+            data = data.Substring(data.IndexOf("\n") + 1); // skip the line
             // Everything before the "*(.text.*)" marker is kept, so symbols listed after it are
             // never printed.
-            data = data.Substring(0, data.IndexOf("*(.text.*)"));
+            int end = data.IndexOf("*(.text.*)");
+            if(end < 0) {
+                Console.Error.WriteLine("No *(.text.*) marker after the *(.text) section in " + path);
+                Environment.ExitCode = 1;
+                return;
+            }
+            data = data.Substring(0, end);
 
             // Convert multi-line lines to single tab-seperated lines
             data = data.Replace("\t", " "); // Replace tabs with spaces
-            // Assumes CRLF line endings; tabs were turned into spaces first, so each tab now marks
+            // CRLF or LF line endings; tabs were turned into spaces first, so each tab now marks
             // one original line.
-            data = data.Replace("\r\n", "\t");
+            data = data.Replace("\r\n", "\n").Replace("\n", "\t");
 
             // Parse the text to NASM-friendly or C header format.
 

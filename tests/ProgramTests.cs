@@ -30,7 +30,10 @@ public class ProgramTests
     [Fact]
     public void PrintsTextSymbolsAsNasmEquates()
     {
-        Assert.Equal("_start\t=\t0x00401000\nfoo\t=\t0x00401010\nbar\t=\t0x00401020\n", run("k.map"));
+        var expected = "_start\t=\t0x00401000\nfoo\t=\t0x00401010\nbar\t=\t0x00401020\n";
+        Assert.Equal(expected, run("k.map"));
+        File.WriteAllText("lf.map", map.Replace("\r\n", "\n"));
+        Assert.Equal(expected, run("lf.map"));
     }
 
     [Fact]
